@@ -359,11 +359,11 @@ namespace eWebEditorControl
 
 		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
-			string pastedData = postCollection[postDataKey];
+			string postedData = postCollection[postDataKey];
 
-			if (pastedData != Value)
+			if (postedData != Value)
 			{
-				Value = pastedData;
+				Value = postedData;
 				return true;
 			}
 			return false;
